@@ -225,7 +225,7 @@ namespace NewsSpider.BLL
                 try
                 {
                     //通过获取正则表达式找到文章标题的内容块  
-                    Regex regtitle = new Regex("<div class=\"blkContainerSblk\">" + @"(?<content>[\s\S]*)?" + "</h1>", RegexOptions.Singleline);
+                    Regex regtitle = new Regex(strTitleStartTag + @"(?<content>[\s\S]*)?" + strTitleEndTag, RegexOptions.Singleline);
                     //执行正则表达式，获取文章标题
                     strTitle = regtitle.Match(strAllHtml).Result("${content}");
                     strTitle = StringHelper.CleanHtml(strTitle);
@@ -296,7 +296,7 @@ namespace NewsSpider.BLL
                         catch (Exception ex)
                         {
                             //如果找到错误
-                            Log.SaveErrorLog("文章来源采集失败：" + "\r\n" + ex.Message + "," + strLink);
+                            Log.SaveErrorLog("文章作者采集失败：" + "\r\n" + ex.Message + "," + strLink);
                             nStatusCode = 4;
                         }
                     }
