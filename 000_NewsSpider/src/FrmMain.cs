@@ -33,12 +33,14 @@ namespace NewsSpider
             dgvWebsites.Name = "dgvWebsites";
             dgvWebsites.Dock = DockStyle.Bottom;
             dgvWebsites.Height = 150;
+            dgvWebsites.AllowUserToAddRows = false;
             AddColumn(dgvWebsites, "site_name", "网站名称");
             AddColumn(dgvWebsites, "site_url", "网站地址");
             AddColumn(dgvWebsites, "HasCatch", "是否采集");
 
             dgvArticles.Name = "dgvArticles";
             dgvArticles.Dock = DockStyle.Fill;
+            dgvArticles.AllowUserToAddRows = false;
             AddColumn(dgvArticles, "article_title", "文章标题");
             AddColumn(dgvArticles, "article_author", "作者");
             AddColumn(dgvArticles, "article_source", "来源");
@@ -57,7 +59,6 @@ namespace NewsSpider
         //添加一个按DataPropertyName绑定的只读列
         private static void AddColumn(DataGridView dgv, string strProperty, string strHeader)
         {
-            dgv.AllowUserToAddRows = false;
             DataGridViewTextBoxColumn col = new DataGridViewTextBoxColumn();
             col.Name = strProperty;
             col.DataPropertyName = strProperty;
