@@ -210,12 +210,7 @@ namespace NewsSpider.DAL
                     string CatchDate = Convert.ToDateTime(dr["add_date"].ToString()).ToString("M月d日 HH:mm");
                     dr["ViewDate"] = CatchDate;
                 }
-                // When the query returns no rows, the grid keeps its previous data source and
-                // content.
-                if (sds.Tables["Articles"].Rows.Count > 0)
-                {
-                    dgv.DataSource = sds.Tables["Articles"].DefaultView;
-                }
+                dgv.DataSource = sds.Tables["Articles"].DefaultView;
 
                 sda.Dispose();
                 conn.Close();

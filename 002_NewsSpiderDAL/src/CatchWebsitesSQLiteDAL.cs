@@ -186,7 +186,8 @@ namespace NewsSpider.DAL
                 "tag_start_author='" + EscapeSql(cs.TagStartAuthor) + "'," +
                 "tag_end_author='" + EscapeSql(cs.TagEndAuthor) + "'," +
                 "tag_start_source='" + EscapeSql(cs.TagStartSource) + "'," +
-                "tag_end_source='" + EscapeSql(cs.TagEndSource) + "' " +
+                "tag_end_source='" + EscapeSql(cs.TagEndSource) + "'," +
+                "page_charset='" + EscapeSql(cs.PageCharset) + "' " +
                 "where site_id=" + cs.SiteId;
             try
             {

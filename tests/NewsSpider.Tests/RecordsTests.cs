@@ -70,8 +70,11 @@ namespace NewsSpider.Tests
             CatchWebsites two = Assert.Single(bll.GetCatchWebsitesByWhereBLL("select * from CatchWebsites where site_id=2"));
             Assert.Equal("<ul class='news'>", two.TagStartList);
             two.SiteName = "改名";
+            two.PageCharset = "gb2312";
             Assert.Equal(1, bll.UpdateCatchWebsitesBLL(two));
-            Assert.Equal("改名", bll.GetCatchWebsitesByWhereBLL("select * from CatchWebsites where site_id=2")[0].SiteName);
+            CatchWebsites changed = bll.GetCatchWebsitesByWhereBLL("select * from CatchWebsites where site_id=2")[0];
+            Assert.Equal("改名", changed.SiteName);
+            Assert.Equal("gb2312", changed.PageCharset);
 
             CatchWebsitesSQLiteDAL dal = new CatchWebsitesSQLiteDAL();
             Assert.True(dal.CheckArticleIsExist("http://127.0.0.1/two/"));

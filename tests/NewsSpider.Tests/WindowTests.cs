@@ -38,6 +38,11 @@ namespace NewsSpider.Tests
             Assert.Equal(bll.GetAllArticlesBLL()[0].AddDate.ToString("M月d日 HH:mm"), row.Cells["ViewDate"].Value);
             Assert.Equal("访问网页", row.Cells["article_link"].Value);
             Assert.Equal("http://127.0.0.1/a.html", ((DataRowView)row.DataBoundItem)["ViewLink"]);
+
+            //没有符合条件的文章时，表格清空
+            DataGridView dgv = row.DataGridView;
+            bll.BindArticlesBLL(dgv, "select * from Articles where article_id=0");
+            Assert.Equal(0, dgv.Rows.Count);
         }
 
         [Fact]
