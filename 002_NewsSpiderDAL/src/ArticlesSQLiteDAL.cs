@@ -24,14 +24,16 @@ namespace NewsSpider.DAL
             // parse.
             string sql = "select * from Articles";
             List<Articles> ltart = new List<Articles>();
+            SQLiteConnection conn = null;
+            SQLiteDataReader reader = null;
             try
             {
-                SQLiteConnection conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
+                conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
                 //为数据库连接设置密码
                 conn.SetPassword(CommonHelper.SQLITEPASSWORD);
                 conn.Open();
                 SQLiteCommand cmd = new SQLiteCommand(sql, conn);
-                SQLiteDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
                 while (reader.Read())
                 {
                     Articles art = new Articles();
@@ -56,6 +58,18 @@ namespace NewsSpider.DAL
             {
                 Log.SaveErrorLog("绑定Articles -> " + ex.Message);
             }
+            finally
+            {
+                //出错时也要释放读取器和连接，否则数据库一直被锁住
+                if (reader != null)
+                {
+                    reader.Dispose();
+                }
+                if (conn != null)
+                {
+                    conn.Close();
+                }
+            }
             return ltart;
         }
 
@@ -66,16 +80,18 @@ namespace NewsSpider.DAL
         public List<Articles> GetArticlesByWhereDAL(string strSql)
         {
             List<Articles> ltart = new List<Articles>();
+            SQLiteConnection conn = null;
+            SQLiteDataReader reader = null;
             try
             {
-                SQLiteConnection conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
+                conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
                 //为数据库连接设置密码
                 conn.SetPassword(CommonHelper.SQLITEPASSWORD);
                 conn.Open();
                 // strSql is a complete select that runs as given. It must return all seven columns
                 // read below, or the list comes back partial.
                 SQLiteCommand cmd = new SQLiteCommand(strSql, conn);
-                SQLiteDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
                 while (reader.Read())
                 {
                     Articles art = new Articles();
@@ -95,6 +111,18 @@ namespace NewsSpider.DAL
             catch (Exception ex)
             {
                 Log.SaveErrorLog("绑定Articles -> " + ex.Message);
+            }
+            finally
+            {
+                //出错时也要释放读取器和连接，否则数据库一直被锁住
+                if (reader != null)
+                {
+                    reader.Dispose();
+                }
+                if (conn != null)
+                {
+                    conn.Close();
+                }
             }
             return ltart;
         }
@@ -168,12 +196,13 @@ namespace NewsSpider.DAL
         /// <param name="strSql">Sql语句（绑定全部）</param>
         public void BindArticlesDAL(DataGridView dgv, string strSql)
         {
+            SQLiteConnection conn = null;
             try
             {
                 // Grid columns bind by DataPropertyName, including the ViewDate and ViewLink
                 // columns added below.
                 dgv.AutoGenerateColumns = false;
-                SQLiteConnection conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
+                conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
                 //为数据库连接设置密码
                 conn.SetPassword(CommonHelper.SQLITEPASSWORD);
                 conn.Open();
@@ -222,6 +251,14 @@ namespace NewsSpider.DAL
                 Log.SaveErrorLog("绑定Articles -> " + ex.Message);
 
             }
+            finally
+            {
+                //出错时也要关闭连接
+                if (conn != null)
+                {
+                    conn.Close();
+                }
+            }
         }
 
         /// <summary>
@@ -231,9 +268,11 @@ namespace NewsSpider.DAL
         public int GetAutoAddNum()
         {
             int Max = 0;
+            SQLiteConnection connServer = null;
+            SQLiteDataReader reader = null;
             try
             {
-                SQLiteConnection connServer = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
+                connServer = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
                 //为数据库连接设置密码
                 connServer.SetPassword(CommonHelper.SQLITEPASSWORD);
                 connServer.Open();
@@ -241,7 +280,7 @@ namespace NewsSpider.DAL
                 // gives 1, and an error gives 0.
                 string sqlMaxId = "select article_id from Articles order by article_id desc limit 1";
                 SQLiteCommand cmd = new SQLiteCommand(sqlMaxId, connServer);
-                SQLiteDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
                 if (reader.Read())
                 {
                     Max = int.Parse(reader["article_id"].ToString()) + 1;
@@ -256,6 +295,18 @@ namespace NewsSpider.DAL
             catch (Exception ex)
             {
                 Log.SaveErrorLog("绑定Articles -> " + ex.Message);
+            }
+            finally
+            {
+                //出错时也要释放读取器和连接，否则数据库一直被锁住
+                if (reader != null)
+                {
+                    reader.Dispose();
+                }
+                if (connServer != null)
+                {
+                    connServer.Close();
+                }
             }
             return Max;
         }

@@ -24,16 +24,18 @@ namespace NewsSpider.DAL
             // matter, but every name read below must exist.
             string sql = "select * from CatchWebsites";
             List<CatchWebsites> ltcs = new List<CatchWebsites>();
+            SQLiteConnection conn = null;
+            SQLiteDataReader reader = null;
             try
             {
-                SQLiteConnection conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
+                conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
                 //为数据库连接设置密码
                 conn.SetPassword(CommonHelper.SQLITEPASSWORD);
                 // SetPassword has to run while the connection is still closed, because the key is
                 // applied when Open reads the file.
                 conn.Open();
                 SQLiteCommand cmd = new SQLiteCommand(sql, conn);
-                SQLiteDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
                 while (reader.Read())
                 {
                     CatchWebsites cs = new CatchWebsites();
@@ -67,6 +69,18 @@ namespace NewsSpider.DAL
                 // empty list, and a failure while reading gives the rows read up to that point.
                 Log.SaveErrorLog("绑定CatchWebsites -> " + ex.Message);
             }
+            finally
+            {
+                //出错时也要释放读取器和连接，否则数据库一直被锁住
+                if (reader != null)
+                {
+                    reader.Dispose();
+                }
+                if (conn != null)
+                {
+                    conn.Close();
+                }
+            }
             return ltcs;
         }
 
@@ -77,9 +91,11 @@ namespace NewsSpider.DAL
         public List<CatchWebsites> GetCatchWebsitesByWhereDAL(string strSql)
         {
             List<CatchWebsites> ltcs = new List<CatchWebsites>();
+            SQLiteConnection conn = null;
+            SQLiteDataReader reader = null;
             try
             {
-                SQLiteConnection conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
+                conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
                 //为数据库连接设置密码
                 conn.SetPassword(CommonHelper.SQLITEPASSWORD);
                 conn.Open();
@@ -87,7 +103,7 @@ namespace NewsSpider.DAL
                 // given. It must return every column read below. A missing column throws, and the
                 // list comes back partial.
                 SQLiteCommand cmd = new SQLiteCommand(strSql, conn);
-                SQLiteDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
                 while (reader.Read())
                 {
                     CatchWebsites cs = new CatchWebsites();
@@ -116,6 +132,18 @@ namespace NewsSpider.DAL
             catch (Exception ex)
             {
                 Log.SaveErrorLog("绑定CatchWebsites -> " + ex.Message);
+            }
+            finally
+            {
+                //出错时也要释放读取器和连接，否则数据库一直被锁住
+                if (reader != null)
+                {
+                    reader.Dispose();
+                }
+                if (conn != null)
+                {
+                    conn.Close();
+                }
             }
             return ltcs;
         }
@@ -207,12 +235,13 @@ namespace NewsSpider.DAL
         /// <param name="strSql">Sql语句（绑定全部）</param>
         public void BindCatchWebsitesDAL(DataGridView dgv, string strSql)
         {
+            SQLiteConnection conn = null;
             try
             {
                 // Columns are not generated, so the grid shows only its own designer columns. They
                 // bind by DataPropertyName to names such as site_name or HasCatch.
                 dgv.AutoGenerateColumns = false;
-                SQLiteConnection conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
+                conn = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
                 //为数据库连接设置密码
                 conn.SetPassword(CommonHelper.SQLITEPASSWORD);
                 conn.Open();
@@ -254,6 +283,14 @@ namespace NewsSpider.DAL
                 Log.SaveErrorLog("绑定CatchWebsites -> " + ex.Message);
 
             }
+            finally
+            {
+                //出错时也要关闭连接
+                if (conn != null)
+                {
+                    conn.Close();
+                }
+            }
         }
 
         /// <summary>
@@ -263,9 +300,11 @@ namespace NewsSpider.DAL
         public int GetAutoAddNum()
         {
             int Max = 0;
+            SQLiteConnection connServer = null;
+            SQLiteDataReader reader = null;
             try
             {
-                SQLiteConnection connServer = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
+                connServer = new SQLiteConnection(DBSQLiteHelper.ConnectionSQLite());
                 //为数据库连接设置密码
                 connServer.SetPassword(CommonHelper.SQLITEPASSWORD);
                 connServer.Open();
@@ -273,7 +312,7 @@ namespace NewsSpider.DAL
                 // never reused. Ids 1, 2 and 5 give 6.
                 string sqlMaxId = "select site_id from CatchWebsites order by site_id desc limit 1";
                 SQLiteCommand cmd = new SQLiteCommand(sqlMaxId, connServer);
-                SQLiteDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
                 if (reader.Read())
                 {
                     Max = int.Parse(reader["site_id"].ToString()) + 1;
@@ -289,6 +328,18 @@ namespace NewsSpider.DAL
             catch (Exception ex)
             {
                 Log.SaveErrorLog("绑定CatchWebsites -> " + ex.Message);
+            }
+            finally
+            {
+                //出错时也要释放读取器和连接，否则数据库一直被锁住
+                if (reader != null)
+                {
+                    reader.Dispose();
+                }
+                if (connServer != null)
+                {
+                    connServer.Close();
+                }
             }
             return Max;
         }
