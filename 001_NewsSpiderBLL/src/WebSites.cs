@@ -42,10 +42,10 @@ namespace NewsSpider.BLL
 
                 string strAllHtml = _client.RespHtml;  //列表页面内容
                 //通过获取正则表达式找到指定的内容块 
-                Regex reg = new Regex(strListStartTag + @"(?<content>[\s\S]*)?" + strListEndTag, RegexOptions.Singleline);
+                Regex reg = new Regex(strListStartTag + @"(?<content>[\s\S]*?)" + strListEndTag, RegexOptions.Singleline);
                 // If the start and end tags are not found, the match fails and Result throws, so
-                // no links are processed and only the error is logged. The group is greedy, so it
-                // runs to the last end tag on the page.
+                // no links are processed and only the error is logged. The group is lazy, so it
+                // stops at the first end tag after the start tag.
                 string strGetListContentHtml = reg.Match(strAllHtml).Result("${content}");
                 GetListPageLinks(rtb, strGetListContentHtml);
             }
@@ -225,7 +225,7 @@ namespace NewsSpider.BLL
                 try
                 {
                     //通过获取正则表达式找到文章标题的内容块  
-                    Regex regtitle = new Regex(strTitleStartTag + @"(?<content>[\s\S]*)?" + strTitleEndTag, RegexOptions.Singleline);
+                    Regex regtitle = new Regex(strTitleStartTag + @"(?<content>[\s\S]*?)" + strTitleEndTag, RegexOptions.Singleline);
                     //执行正则表达式，获取文章标题
                     strTitle = regtitle.Match(strAllHtml).Result("${content}");
                     strTitle = StringHelper.CleanHtml(strTitle);
@@ -244,7 +244,7 @@ namespace NewsSpider.BLL
                     try
                     {
                         //再通过获取正则表达式找到指定的内容块              
-                        Regex regcontent = new Regex(strContentStartTag + @"(?<content>[\s\S]*)?" + strContentEndTag, RegexOptions.Singleline);
+                        Regex regcontent = new Regex(strContentStartTag + @"(?<content>[\s\S]*?)" + strContentEndTag, RegexOptions.Singleline);
                         //最后通过正则表达式获取结果
                         strContent = regcontent.Match(strAllHtml).Result("${content}");
                         strContent = StringHelper.CleanHtml(strContent);
@@ -268,7 +268,7 @@ namespace NewsSpider.BLL
                         try
                         {
                             //再通过获取正则表达式找到指定的内容块              
-                            Regex regfrom = new Regex(strSourceStartTag + @"(?<content>[\s\S]*)?" + strSourceEndTag, RegexOptions.Singleline);
+                            Regex regfrom = new Regex(strSourceStartTag + @"(?<content>[\s\S]*?)" + strSourceEndTag, RegexOptions.Singleline);
                             //最后通过正则表达式获取结果
                             strSource = regfrom.Match(strAllHtml).Result("${content}");
                             strSource = StringHelper.CleanHtml(strSource);
@@ -287,7 +287,7 @@ namespace NewsSpider.BLL
                         try
                         {
                             //再通过获取正则表达式找到指定的内容块              
-                            Regex regauthor = new Regex(strAuthorStartTag + @"(?<content>[\s\S]*)?" + strAuthorEndTag, RegexOptions.Singleline);
+                            Regex regauthor = new Regex(strAuthorStartTag + @"(?<content>[\s\S]*?)" + strAuthorEndTag, RegexOptions.Singleline);
                             //最后通过正则表达式获取结果
                             strAuthor = regauthor.Match(strAllHtml).Result("${content}");
                             strAuthor = StringHelper.CleanHtml(strAuthor);

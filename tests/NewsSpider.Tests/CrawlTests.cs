@@ -83,13 +83,13 @@ namespace NewsSpider.Tests
 
         private static string Article(string strTitle, string strInfo, string strContent)
         {
-            return "<html><head><meta charset=\"utf-8\"></head><body>" + strTitle + "<p>" + strInfo + "</p>" + strContent + "</body></html>";
+            return "<html><head><meta charset=\"utf-8\"></head><body>" + strTitle + "<p>" + strInfo + "</p>" + strContent + "<article>相关阅读</article></body></html>";
         }
 
         private void ListPage(params string[] pages)
         {
             m_Pages["list.html"] = "<html><body><ul class=\"news\">" +
-                string.Concat(pages.Select(p => "<li><a href=\"" + m_Url + p + "\">" + p + "</a></li>")) + "</ul></body></html>";
+                string.Concat(pages.Select(p => "<li><a href=\"" + m_Url + p + "\">" + p + "</a></li>")) + "</ul><ul><li><a href=\"" + m_Url + "about.html\">关于</a></li></ul></body></html>";
         }
 
         //采集一次，返回本次新增的提示信息
