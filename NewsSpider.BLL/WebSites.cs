@@ -53,7 +53,7 @@ namespace NewsSpider.BLL
             {
                 string strErrorMessage = "采集列表页面所需内容块失败：" + strSiteName + ",地址：" + strListUrl + "\r\n" + ex.Message;
                 Log.SaveErrorLog("采集列表页面所需内容块 -> " + strErrorMessage);
-                PublicValue.SaveMessage(Convert.ToDateTime(System.DateTime.Now).ToString("MM-dd HH:mm:ss") + " 【" + strSiteName + "】采集列表页面所需内容块失败！");
+                PublicValue.SaveMessage(System.DateTime.Now.ToString("MM-dd HH:mm:ss") + " 【" + strSiteName + "】采集列表页面所需内容块失败！");
                 rtb.Text = PublicValue.GetMessage();
             }
         }
@@ -84,13 +84,12 @@ namespace NewsSpider.BLL
                     strArticleLink = strArticleLink.Replace("\"", "");
                     //m.Groups[0]表示匹配到的第一个内容 
                     //m.Groups[1]表示第一个子匹配项见meta表达式 
-                    PublicValue.SaveMessage(Convert.ToDateTime(System.DateTime.Now).ToString("MM-dd HH:mm:ss") + " 正在采集链接对应的文章 -> " + strArticleLink);
+                    PublicValue.SaveMessage(System.DateTime.Now.ToString("MM-dd HH:mm:ss") + " 正在采集链接对应的文章 -> " + strArticleLink);
                     rtb.Text = PublicValue.GetMessage();
 
                     // The link is passed to GetArticlePageContent through config.ini, because that
                     // delegate takes no arguments. It must be written before the call below.
-                    IniFile ini2 = new IniFile(Application.StartupPath + "\\config.ini");
-                    ini2.WriteValue("CATCH", "LINK", strArticleLink);
+                    ini.WriteValue("CATCH", "LINK", strArticleLink);
 
                     string strCatchStatus = "";
 
