@@ -326,8 +326,8 @@ namespace NewsSpider.DAL
                 connServer.Open();
                 // The duplicate check uses the exact article_link text, escaped as on insert. An
                 // error gives false, the same answer as "not found".
-                string sqlMaxId = "select article_id from Articles where article_link='" + EscapeSql(strCatchURL) + "'";
-                SQLiteCommand cmd = new SQLiteCommand(sqlMaxId, connServer);
+                string sqlExist = "select article_id from Articles where article_link='" + EscapeSql(strCatchURL) + "'";
+                SQLiteCommand cmd = new SQLiteCommand(sqlExist, connServer);
                 SQLiteDataReader reader = cmd.ExecuteReader();
                 if (reader.Read())
                 {

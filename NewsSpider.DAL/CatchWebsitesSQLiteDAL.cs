@@ -345,10 +345,10 @@ namespace NewsSpider.DAL
         }
 
         /// <summary>
-        /// 文章是否存在数据库中
+        /// 采集网站是否存在数据库中
         /// </summary>
         /// <returns></returns>
-        public bool CheckArticleIsExist(string strCatchURL)
+        public bool CheckWebsiteIsExist(string strCatchURL)
         {
             bool result = false;
             try
@@ -360,8 +360,8 @@ namespace NewsSpider.DAL
                 // This matches the exact site_url text in CatchWebsites. The URL is escaped the
                 // same way as on insert, so a URL containing a quote still matches its stored
                 // form.
-                string sqlMaxId = "select site_id from CatchWebsites where site_url='" + EscapeSql(strCatchURL) + "'";
-                SQLiteCommand cmd = new SQLiteCommand(sqlMaxId, connServer);
+                string sqlExist = "select site_id from CatchWebsites where site_url='" + EscapeSql(strCatchURL) + "'";
+                SQLiteCommand cmd = new SQLiteCommand(sqlExist, connServer);
                 SQLiteDataReader reader = cmd.ExecuteReader();
                 if (reader.Read())
                 {

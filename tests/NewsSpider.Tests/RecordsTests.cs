@@ -77,8 +77,8 @@ namespace NewsSpider.Tests
             Assert.Equal("gb2312", changed.PageCharset);
 
             CatchWebsitesSQLiteDAL dal = new CatchWebsitesSQLiteDAL();
-            Assert.True(dal.CheckArticleIsExist("http://127.0.0.1/two/"));
-            Assert.False(dal.CheckArticleIsExist("http://127.0.0.1/one/"));
+            Assert.True(dal.CheckWebsiteIsExist("http://127.0.0.1/two/"));
+            Assert.False(dal.CheckWebsiteIsExist("http://127.0.0.1/one/"));
         }
 
         [Fact]
